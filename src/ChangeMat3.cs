@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ChangeMat3 : ChangeMat {
+	public Material mat1;
+	public Material mat2;
+	
+    /// <summary>
+    /// r of 0 selects mat1; any other value selects mat2.
+    /// </summary>
+    public override void Change(int r) {
+		if(r == 0){
+			renderer.material = mat1;
+		}
+		else{
+			renderer.material = mat2;
+		}
+    }
+}

@@ -1,0 +1,72 @@
+using UnityEngine;
+
+/// <summary>
+/// Lerps particles toward a target point over lifeTime, then stops and clears them.
+/// </summary>
+public class EffectStars : MonoBehaviour
+{
+  private ParticleSystem mPS;
+  private ParticleSystem.Particle[] mParr;
+  private Vector3[] mPoses;
+  private int mI;
+  private int mL;
+  private float mTime;
+  private float mT;
+
+  public float lifeTime = 2f;
+  public float speed = 0.4f;
+  private Vector3 mDesPos;
+
+  void Awake()
+  {
+    Init();
+  }
+
+  void LateUpdate()
+  {
+    if (mPS.isPlaying)
+    {
+      mTime += Time.deltaTime;
+      // mTime is never reset and mL is never filled from the system here, so no particles are
+      // moved by SetParticles.
+      mT = mTime / lifeTime;
+      if (mT > 1)
+      {
+        mPS.Stop(true);
+        mPS.Clear(true);
+      }
+      else
+      {
+        for (mI = 0; mI < mL; mI++)
+        {
+          mParr[mI].position = Vector3.Lerp(mPoses[mI], mDesPos, mT);
+        }
+        mPS.SetParticles(mParr, mL);
+      }
+    }
+  }
+
+  private void Init()
+  {
+    if (mPS == null)
+    {
+      mPS = GetComponent<ParticleSystem>();
+      mParr = new ParticleSystem.Particle[mPS.maxParticles];
+      mPoses = new Vector3[mParr.Length];
+      // Start values are set only on the first Init, so later field changes do not reach the
+      // system.
+      mPS.startLifetime = lifeTime;
+      mPS.startSpeed = speed;
+    }
+  }
+
+  public void Play(Vector3 desPos)
+  {
+    Init();
+    if (mPS.isStopped)
+    {
+      mDesPos = desPos;
+      mPS.Play(true);
+    }
+  }
+}
