@@ -1017,7 +1017,7 @@ public class GameManager : SceneSingleton<GameManager>
     public bool CanSkipStage()
     {
         // Skipping only works before the final step.
-        return player.state == PlayerState.Move && mStage.curStep < mPrefs.curLevelSet.levelCount;
+        return player.state == PlayerState.Move && mStage.curStep < mPrefs.curLevelSet.levelCount - 1;
     }
 
     public void SkipStage()
@@ -1050,5 +1050,7 @@ public class GameManager : SceneSingleton<GameManager>
 
     void TestBtnSkip()
     {
+        int step = mStage.curStep;
+        mUI.uiMain.TestBtnSkip(step < mPrefs.curLevelSet.levelCount - 1 && step < mStageDead.Count && mStageDead[step] > 0);
     }
 }

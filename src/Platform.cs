@@ -9,7 +9,6 @@ using UnityEngine;
 
 
 
-public delegate void OnPurcasePackageSuccess(String skuId);
 
 
 

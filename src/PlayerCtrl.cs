@@ -74,7 +74,7 @@ public class PlayerCtrl : BaseMonoBehaviour
 	{
 		switch(state)
 		{
-		case PlayerState.Idle:
+		case PlayerState.Move:
 			// Distance is measured in the stage's local space with y dropped, so only travel along
 			// the tower's surface drains juice, not the fall.
 			mPos = mGame.stage.InverseTransformPoint(mTrans.position);
@@ -105,7 +105,7 @@ public class PlayerCtrl : BaseMonoBehaviour
 	{
 		switch(state)
 		{
-		case PlayerState.Idle:
+		case PlayerState.Move:
 			// A 0.2 second cooldown plus a speed above 8 (squared 64) keeps slow rolling and
 			// repeated contacts from counting as landings.
 			if(Time.time - mLastTime > 0.2f && mBody.velocity.sqrMagnitude > 64) {
@@ -177,7 +177,7 @@ public class PlayerCtrl : BaseMonoBehaviour
 
 	private void OnTriggerEnter(Collider other) 
 	{
-		if(state != PlayerState.Idle) return;
+		if(state != PlayerState.Move) return;
 
 		if(other.IsTagOf("Interval")) {
 			// 过关、保存喷绘度、借宿当前关卡

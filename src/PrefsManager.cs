@@ -903,9 +903,8 @@ public class PrefsManager : SceneSingleton<PrefsManager>
     /// <returns></returns>
     int GetNowSecond()
     {
-        // Trial times wrap every 32 days (2764800 s). A trial that started before a wrap can
-        // compute as expired or as having extra time left.
-        return (int)(Tools.GetNowSecond() % 2764800L);
+        // Unix seconds, kept as int in PlayerPrefs.
+        return (int)Tools.GetNowSecond();
     }
 
     /// <summary>

@@ -51,6 +51,7 @@ public class UIWin : MonoBehaviour
     public GameObject limitLabel;
     private bool mHasClicked = false;
     private bool mIsNormal = true;
+    private int mLimitFruit = -1;
 
     public GameObject confirm;
     public Transform confirmPanel;
@@ -77,6 +78,12 @@ public class UIWin : MonoBehaviour
         tap.Active(false);
 
         UnlockBack();
+
+        mHasClicked = false;
+        mLimitFruit = mPrefs.GetLimitFruit();
+        timeLimit.Active(mLimitFruit >= 0);
+        if (mLimitFruit >= 0)
+            limitFruit.ChangeSprite(Data.FruitList[mLimitFruit].uiName);
 
         fill.SetColor(mPrefs.curFruit.uiColor);
         fill.fillAmount = mPlayer.fillJuice;
@@ -331,7 +338,7 @@ public class UIWin : MonoBehaviour
         bg.Active(false);
         confirm.Active(true);
         confirmPanel.transform.SetScale(0.5f).DOScale(1, 0.4f).SetEase(Ease.OutBack);
-        confirmFruit.ChangeSprite(Data.FruitList[mUnlockFruit].uiName);
+        confirmFruit.ChangeSprite(Data.FruitList[mLimitFruit].uiName);
     }
 
     /// <summary>
@@ -345,6 +352,7 @@ public class UIWin : MonoBehaviour
         Flurry.LogEvent("Ad", "ad_fruit", "adsuccess");
 
         mPrefs.ActiveLimitFruit();
+        mUnlockFruit = mLimitFruit;
         mIsNormal = false;
         ShowUnlock();
         mHasClicked = true;
@@ -359,6 +367,7 @@ public class UIWin : MonoBehaviour
         mHasClickYes = true;
         mLastClickYesTime = Time.time;
 
+        Platform.videoClosed = OnVideoADClosed;
         GameManager.Instance.ShowVideoAD();
         Flurry.LogEvent("Ad", "ad_fruit", "adtap");
     }
