@@ -66,6 +66,8 @@ public class Stage : BaseMonoBehaviour
   {
     if (isSpecial)
     {
+      // The page-turn animation paused time; the scene it would have resumed is unloaded.
+      Time.timeScale = 1;
       Application.LoadLevel(0);
     }
     else if (isDemo)
