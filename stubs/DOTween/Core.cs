@@ -63,23 +63,9 @@ namespace DG.Tweening.Core.Easing
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1f - (float)Math.Cos(t * Math.PI / 2);
-                case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
-                case Ease.InOutSine: return -0.5f * ((float)Math.Cos(Math.PI * t) - 1f);
                 case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: { float u = t - 1f; return u * u * u + 1f; }
-                case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : (t - 1f) * (2f * t - 2f) * (2f * t - 2f) + 1f;
                 case Ease.InBack: return t * t * ((Overshoot + 1f) * t - Overshoot);
                 case Ease.OutBack: { float u = t - 1f; return u * u * ((Overshoot + 1f) * u + Overshoot) + 1f; }
-                case Ease.InOutBack:
-                {
-                    float s = Overshoot * 1.525f, u = t * 2f;
-                    if (u < 1f) return 0.5f * (u * u * ((s + 1f) * u - s));
-                    u -= 2f;
-                    return 0.5f * (u * u * ((s + 1f) * u + s) + 2f);
-                }
                 default: return -t * (t - 2f); // OutQuad, DOTween's default ease
             }
         }

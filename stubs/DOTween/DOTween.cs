@@ -10,11 +10,11 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad,
-        InCubic, OutCubic, InOutCubic, InBack, OutBack, InOutBack
+        Unset, Linear, InQuad, OutQuad,
+        InBack, OutBack
     }
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast, LocalAxisAdd }
 
     public abstract class Tween
     {
@@ -141,9 +141,6 @@ namespace DG.Tweening
             if (complete) t.Complete();
             t.active = false;
         }
-
-        public static bool IsActive(this Tween t) { return t != null && t.active; }
-        public static bool IsPlaying(this Tween t) { return t != null && t.active && t.started; }
     }
 
     // DOTween's ShortcutExtensions for Transform (the tween's target is the transform).
@@ -191,9 +188,6 @@ namespace DG.Tweening
                 case RotateMode.LocalAxisAdd:
                     return DOTween.Start(new TweenerCore<Quaternion>(() => target.localRotation, x => target.localRotation = x, Quaternion.identity, duration,
                         (a, b, t) => a * Quaternion.Euler(endValue * t))).SetTarget(target);
-                case RotateMode.WorldAxisAdd:
-                    return DOTween.Start(new TweenerCore<Quaternion>(() => target.rotation, x => target.rotation = x, Quaternion.identity, duration,
-                        (a, b, t) => Quaternion.Euler(endValue * t) * a)).SetTarget(target);
                 default:
                     bool shortest = mode == RotateMode.Fast;
                     return DOTween.Start(new TweenerCore<Vector3>(() => target.localEulerAngles, x => target.localEulerAngles = x, endValue, duration,

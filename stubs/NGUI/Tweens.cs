@@ -4,7 +4,7 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
+    public enum Method { Linear }
     public enum Style { Once, Loop, PingPong }
 
     public Method method = Method.Linear;
@@ -28,8 +28,6 @@ public abstract class UITweener : MonoBehaviour
             return mAmountPerDelta < 0f ? -a : a;
         }
     }
-
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
     void Start() { Update(); }
 
@@ -64,18 +62,10 @@ public abstract class UITweener : MonoBehaviour
     public void Sample(float factor, bool isFinished)
     {
         float val = Mathf.Clamp01(factor);
-        const float pi2 = (float)(Math.PI * 2);
-        switch (method)
-        {
-            case Method.EaseIn: val = 1f - (float)Math.Sin(0.5f * Math.PI * (1f - val)); break;
-            case Method.EaseOut: val = (float)Math.Sin(0.5f * Math.PI * val); break;
-            case Method.EaseInOut: val = val - (float)Math.Sin(val * pi2) / pi2; break;
-        }
         OnUpdate(val, isFinished);
     }
 
     public void PlayForward() { Play(true); }
-    public void PlayReverse() { Play(false); }
 
     public void Play(bool forward)
     {

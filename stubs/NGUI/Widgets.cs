@@ -45,7 +45,6 @@ public class UIEventListener : MonoBehaviour
     public delegate void VoidDelegate(GameObject go);
     public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
-    public object parameter;
     public VoidDelegate onClick;
     public VectorDelegate onDrag;
     public VoidDelegate onDragEnd;
@@ -53,13 +52,6 @@ public class UIEventListener : MonoBehaviour
     void OnClick() { if (onClick != null) onClick(gameObject); }
     void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
     void OnDragEnd() { if (onDragEnd != null) onDragEnd(gameObject); }
-
-    public static UIEventListener Get(GameObject go)
-    {
-        var listener = go.GetComponent<UIEventListener>();
-        if (listener == null) listener = go.AddComponent<UIEventListener>();
-        return listener;
-    }
 }
 
 public static class NGUITools

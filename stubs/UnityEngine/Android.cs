@@ -12,10 +12,6 @@ namespace UnityEngine
 
         public T Call<T>(string methodName, params object[] args) { return AndroidPhone.Convert<T>(AndroidPhone.Answer(methodName, args)); }
 
-        public void CallStatic(string methodName, params object[] args) { AndroidPhone.Answer(methodName, args); }
-
-        public T CallStatic<T>(string methodName, params object[] args) { return AndroidPhone.Convert<T>(AndroidPhone.Answer(methodName, args)); }
-
         public virtual T GetStatic<T>(string fieldName) { return default(T); }
 
         public void Dispose() { }

@@ -30,7 +30,6 @@ namespace UnityEngine
         public static event Action<string, object[]> SceneLog;
         internal static void RaiseLog(string what, object[] args) { SceneLog?.Invoke(what, args); }
         public static IEnumerable<GameObject> AllObjects { get { return Engine.Live(); } }
-        public static float UnscaledDeltaTime { get { return Time.unscaledDeltaTime; } }
         // Script exceptions caught by the engine (one line each, first occurrence only).
         public static IReadOnlyList<string> Errors { get { return Engine.errors; } }
         // First live object of that type (components: active or not).
@@ -58,14 +57,10 @@ namespace UnityEngine
         static bool sInFixed;
         public static float time { get { return sInFixed ? sFixedTime : sTime; } }
         public static float deltaTime { get { return sInFixed ? fixedDeltaTime : sDelta; } }
-        public static float fixedTime { get { return sFixedTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float unscaledTime { get { return sUnscaled; } }
         public static float unscaledDeltaTime { get { return sUnscaledDelta; } }
-        public static float realtimeSinceStartup { get { return sUnscaled; } }
-        public static float timeSinceLevelLoad { get { return sTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; private set; }
         public static float timeScale { get { return sTimeScale; } set { sTimeScale = Math.Max(0f, value); } }
 
@@ -94,10 +89,6 @@ namespace UnityEngine
     {
         public Quaternion attitude { get; internal set; } = Quaternion.identity;
         public bool enabled { get; set; }
-        public Vector3 gravity { get; internal set; } = new Vector3(0f, 0f, -1f);
-        public Vector3 rotationRate { get; internal set; }
-        public Vector3 userAcceleration { get; internal set; }
-        public float updateInterval { get; set; } = 0.0167f;
     }
 
     public static class Input
@@ -106,16 +97,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static readonly Gyroscope sGyro = new Gyroscope();
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
-        public static int touchCount { get { return 0; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static Vector3 acceleration { get { return new Vector3(0f, 0f, -1f); } }
         public static Gyroscope gyro { get { return sGyro; } }
         internal static void BeginFrame() { down.Clear(); down.UnionWith(pending); pending.Clear(); }
         internal static void EndFrame() { down.Clear(); }
@@ -127,8 +108,6 @@ namespace UnityEngine
         public static int width { get; internal set; } = 480;
         public static int height { get; internal set; } = 800;
         public static float dpi { get; internal set; } = 160f;
-        public static int sleepTimeout { get; set; } = -1;
-        public static bool fullScreen { get; set; } = true;
     }
 
     public static class Debug
@@ -136,22 +115,9 @@ namespace UnityEngine
         static readonly bool sLog = Environment.GetEnvironmentVariable("UNITY_STUB_LOG") == "1";
         public static bool isDebugBuild { get { return false; } }
         static void Write(string kind, object message) { if (sLog) Console.Error.WriteLine("[" + kind + "] " + message); }
-        public static void Log(object message) { Write("Log", message); }
-        public static void Log(object message, Object context) { Write("Log", message); }
         public static void LogWarning(object message) { Write("Warning", message); }
-        public static void LogWarning(object message, Object context) { Write("Warning", message); }
         public static void LogError(object message) { Write("Error", message); }
-        public static void LogError(object message, Object context) { Write("Error", message); }
-        public static void LogException(Exception e) { Write("Exception", e); }
-        public static void LogException(Exception e, Object context) { Write("Exception", e); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c, float d = 0f) { }
-        public static void DrawRay(Vector3 a, Vector3 d) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c, float t = 0f) { }
-        public static void Break() { }
     }
-
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -159,14 +125,6 @@ namespace UnityEngine
         public static int loadedLevel { get { return loadedLevelIndex; } }
         public static void LoadLevel(int index) { Engine.LoadLevel(index); }
         public static void Quit() { Engine.Quit(); Host.Quit = true; Host.RaiseLog("Quit", new object[0]); }
-        public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string version { get { return "1.0"; } }
-        public static void OpenURL(string url) { Host.RaiseLog("OpenURL", new object[] { url }); }
         public static string persistentDataPath
         {
             get
@@ -178,8 +136,6 @@ namespace UnityEngine
                 return dir;
             }
         }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
     }
 
     public static class PlayerPrefs
@@ -242,7 +198,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object Load(string path) { return Load(path, typeof(GameObject)); }
         public static Object Load(string path, Type type)
         {
             if (path == null) return null;
@@ -259,7 +214,5 @@ namespace UnityEngine
             if (type == typeof(AudioClip)) return new AudioClip { name = path };
             return null;
         }
-        public static void UnloadAsset(Object o) { }
-        public static void UnloadUnusedAssets() { }
     }
 }
