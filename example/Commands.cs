@@ -44,13 +44,8 @@ public static class Commands
                     PlayerPrefs.SetInt(a[1], int.Parse(a[2], Inv));
                     PlayerPrefs.Save();
                     return "";
-                case "find":
-                    return string.Join("\n", Host.AllObjects.Where(g => g.activeInHierarchy && g.name.StartsWith(a[1])).Select(g =>
-                        g.name + " at " + V(g.transform.position) + ": " + string.Join(", ", g.GetComponents<Component>().Select(c => c.GetType().Name))));
-                case "help":
-                    return "wait S | drag DX DY | click NAME | press Type.Method | back | show | find NAME | load SCENE | prefs KEY INT | quit";
                 default:
-                    return "unknown command: " + a[0] + " (try help)";
+                    return "unknown command: " + a[0];
             }
         }
         catch (Exception e)
