@@ -161,4 +161,22 @@ public class RuleTests : GameTest
         Assert.Equal(0, stage.curStep);
         Assert.Same(first.gameObject, stage.currentLevel);
     }
+
+    [Fact]
+    public void WinScreen_NamesTheNextMilestonesFruitSkippingTheLoginFruits()
+    {
+        foreach (var (total, mile, fruit) in new[] { (1000, 2, 3), (6500, 6, 10) })
+        {
+            Restart(() =>
+            {
+                Tools.SetArr("Juice", new[] { 0, total });
+                PlayerPrefs.SetInt("CurrentJuice", mile);
+                Tools.SetBoolArr("FruitUnlock", Enumerable.Range(0, 21).Select(i => i < 6 || i == 9).ToArray());
+            });
+            Do("wait 1", "drag 100 0", "wait 5");
+            var screen = Show();
+            Assert.Contains("label UIWin/nextNum: " + Data.JuiceList[mile].amount + " ml", screen);
+            Assert.Contains("sprite UIWin/next/nextFruit: " + Data.FruitList[fruit].uiName, screen);
+        }
+    }
 }
