@@ -348,11 +348,11 @@ public class UIWin : MonoBehaviour
     {
         timeLimit.Active(false);
         CloseConfirm();
+        mUnlockFruit = mLimitFruit;
         Flurry.LogEvent("Ad", "ad_fruit_unlock", mUnlockFruit + 1);
         Flurry.LogEvent("Ad", "ad_fruit", "adsuccess");
 
         mPrefs.ActiveLimitFruit();
-        mUnlockFruit = mLimitFruit;
         mIsNormal = false;
         ShowUnlock();
         mHasClicked = true;
