@@ -20,7 +20,9 @@ namespace StatisticsTable
 			List<T> list = new List<T>();
 			if (string.IsNullOrEmpty(text))
 				return list;
-			FieldInfo[] fields = GetFields(typeof(T));
+			// Metadata order is declaration order.
+			FieldInfo[] fields = typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance)
+				.OrderBy(f => f.MetadataToken).ToArray();
 			foreach (string raw in text.Split('\n'))
 			{
 				string line = raw.Trim();
@@ -32,49 +34,11 @@ namespace StatisticsTable
 				{
 					string cell = cells[i + 1].Trim();
 					if (cell.Length > 0)
-						fields[i].SetValue(row, Convert(cell, fields[i].FieldType));
+						fields[i].SetValue(row, Convert.ChangeType(cell, fields[i].FieldType, CultureInfo.InvariantCulture));
 				}
 				list.Add(row);
 			}
 			return list;
-		}
-
-		/// <summary>
-		/// Public instance fields in declaration order (metadata order), base class fields first.
-		/// </summary>
-		public static FieldInfo[] GetFields(Type type)
-		{
-			return type.GetFields(BindingFlags.Public | BindingFlags.Instance)
-				.OrderBy(f => Depth(f.DeclaringType))
-				.ThenBy(f => f.MetadataToken)
-				.ToArray();
-		}
-
-		private static int Depth(Type type)
-		{
-			int depth = 0;
-			for (Type t = type.BaseType; t != null; t = t.BaseType)
-				depth++;
-			return depth;
-		}
-
-		public static object Convert(string cell, Type type)
-		{
-			if (type == typeof(string))
-				return cell;
-			if (type == typeof(int))
-				return (int)double.Parse(cell, NumberStyles.Float, CultureInfo.InvariantCulture);
-			if (type == typeof(float))
-				return float.Parse(cell, NumberStyles.Float, CultureInfo.InvariantCulture);
-			if (type == typeof(double))
-				return double.Parse(cell, NumberStyles.Float, CultureInfo.InvariantCulture);
-			if (type == typeof(long))
-				return long.Parse(cell, NumberStyles.Integer, CultureInfo.InvariantCulture);
-			if (type == typeof(bool))
-				return cell == "1" || cell.Equals("true", StringComparison.OrdinalIgnoreCase);
-			if (type.IsEnum)
-				return Enum.Parse(type, cell, true);
-			return System.Convert.ChangeType(cell, type, CultureInfo.InvariantCulture);
 		}
 	}
 }

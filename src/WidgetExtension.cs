@@ -37,8 +37,7 @@ public static class WidgetExtension
 
 	public static UISprite SetSprite(this UISprite sprite, string spriteName)
 	{
-		sprite.spriteName = spriteName;
-		return sprite;
+		return sprite.ChangeSprite(spriteName);
 	}
 
 	/// <summary>
