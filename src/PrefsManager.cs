@@ -144,17 +144,24 @@ public class PrefsManager : SceneSingleton<PrefsManager>
     {
         get
         {
-            if (currentLevel >= Data.LevelSetList.Count)
-            {
-                // Past the end of the table, levels cycle through entries 110..Count-1. Example:
-                // with 150 entries, level 150 maps to 110 and level 190 maps back to 110. Needs
-                // more than 110 entries, or the modulo divides by zero or goes negative.
-                return Data.LevelSetList[(currentLevel - Data.LevelSetList.Count) % (Data.LevelSetList.Count - 110) + 110];
-            }
-            else
-            {
-                return Data.LevelSetList[currentLevel];
-            }
+            return GetLevelSet(currentLevel);
+        }
+    }
+    /// <summary>
+    /// 某一关的关卡数据（超出关卡数据后从第110关起循环）
+    /// </summary>
+    public LevelSet GetLevelSet(int level)
+    {
+        if (level >= Data.LevelSetList.Count)
+        {
+            // Past the end of the table, levels cycle through entries 110..Count-1. Example:
+            // with 150 entries, level 150 maps to 110 and level 190 maps back to 110. Needs
+            // more than 110 entries, or the modulo divides by zero or goes negative.
+            return Data.LevelSetList[(level - Data.LevelSetList.Count) % (Data.LevelSetList.Count - 110) + 110];
+        }
+        else
+        {
+            return Data.LevelSetList[level];
         }
     }
     /// <summary>
@@ -210,10 +217,7 @@ public class PrefsManager : SceneSingleton<PrefsManager>
         UpdateUnlock();
 
         //是否距上次登录已过一小时
-        long curDay = Tools.GetNowSecond() / 86400L;
-        // The day count is reduced modulo 32, so this second count wraps about every 32 days.
-        // Across a wrap, a later login can look earlier, and the one-hour check reads false.
-        int curSecond = (int)(curDay % 32 * 86400L + Tools.GetNowSecond() % 86400L);
+        int curSecond = GetNowSecond();
         // A stored value of -1 (never saved) or 0 never counts as an hour having passed.
         hasPassOneHour = lastLoginSecond > 0 && curSecond > lastLoginSecond + 60 * 60;
         lastLoginSecond = curSecond;

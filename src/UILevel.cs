@@ -73,7 +73,7 @@ public class UILevel : MonoBehaviour
     public void InitWin()
     {
         // currentLevel is 1-based, and this entry sets how many steps are shown as complete.
-        LevelSet ls = Data.LevelSetList[SceneSingleton<PrefsManager>.Instance.currentLevel-1];
+        LevelSet ls = SceneSingleton<PrefsManager>.Instance.GetLevelSet(SceneSingleton<PrefsManager>.Instance.currentLevel-1);
         level.SetText("Lv."+ls.id);
 
         mStep = ls.levelCount - 1;

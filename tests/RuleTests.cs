@@ -48,6 +48,9 @@ public class RuleTests : GameTest
         Assert.Same(Data.LevelSetList[110], Prefs.curLevelSet);
         Restart(() => PlayerPrefs.SetInt("CurrentLevel", count + 1));
         Assert.Same(Data.LevelSetList[111], Prefs.curLevelSet);
+        UILevel winLevel = UI.win.GetComponent<UIWin>().uiLevel;
+        winLevel.InitWin();
+        Assert.Equal("Lv." + Data.LevelSetList[110].id, winLevel.level.text);
         Restart(() => PlayerPrefs.SetInt("CurrentLevel", 2 * count - 110));
         Assert.Same(Data.LevelSetList[110], Prefs.curLevelSet);
     }
