@@ -222,7 +222,7 @@ public static class Commands
         var audio = AudioManager.Instance;
         if (audio != null)
         {
-            var sounds = audio.GetComponents<AudioSource>().Where(a => a.isPlaying && a.clip != null).Select(a => Last(a.clip.name) + (a.loop ? " (loop)" : "")).ToList();
+            var sounds = audio.GetComponents<AudioSource>().Where(a => a.isPlaying && !a.mute && a.clip != null).Select(a => Last(a.clip.name) + (a.loop ? " (loop)" : "")).ToList();
             if (sounds.Count > 0) sb.AppendLine("sound: " + string.Join(", ", sounds));
         }
         return sb.ToString().TrimEnd();

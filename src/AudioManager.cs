@@ -27,13 +27,11 @@ public class AudioManager : GlobalSingleton<AudioManager>
 		set
 		{
 			Tools.SetBool(PrefsKey.SOUND, value);
-			if (!value)
+			// Muted, not stopped: a loop the game holds as playing is heard again when sound is back on.
+			foreach (var source in mSounds.Values)
 			{
-				foreach (var source in mSounds.Values)
-				{
-					if (source != null)
-						source.Stop();
-				}
+				if (source != null)
+					source.mute = !value;
 			}
 		}
 	}
@@ -73,7 +71,7 @@ public class AudioManager : GlobalSingleton<AudioManager>
 	/// </summary>
 	public void PlaySound(string name, bool loop, float volume)
 	{
-		if (!isSoundOn || string.IsNullOrEmpty(name))
+		if (string.IsNullOrEmpty(name))
 			return;
 		AudioSource source;
 		if (!mSounds.TryGetValue(name, out source) || source == null)
@@ -84,6 +82,7 @@ public class AudioManager : GlobalSingleton<AudioManager>
 		}
 		source.loop = loop;
 		source.volume = volume;
+		source.mute = !isSoundOn;
 		source.Play();
 	}
 

@@ -75,10 +75,12 @@ public class Stage : BaseMonoBehaviour
       levels[mCurLevel].transform.SetParent(null);
       levels[mCurLevel].SetActive(false);
 
-      // After the last demo level, time is frozen instead of wrapping to the first.
+      // After the last demo level, time is frozen instead of wrapping to the first, and frozen again
+      // when the page-turn that called this hands time back.
       if (mCurLevel >= levels.Length - 1)
       {
         Time.timeScale = 0;
+        SceneSingleton<UIManager>.Instance.uiAnim.onComplete += () => Time.timeScale = 0;
       }
       else
       {

@@ -60,9 +60,9 @@ public class UIAnim : MonoBehaviour
       a.DOLocalMove(mPosB, animTime).SetUpdate(true).SetDelay(delay).SetEase(Ease.InQuad);
       b.DOLocalMove(mPosA, animTime).SetUpdate(true).SetDelay(delay).SetEase(Ease.InQuad).OnComplete(() =>
       {
-        onComplete.ExecuteAction();
-        // Restores time before the object is deactivated.
+        // Restores time before onComplete, which may stop it again, and before the object is deactivated.
         Time.timeScale = 1;
+        onComplete.ExecuteAction();
         gameObject.Active(false);
       });
     }

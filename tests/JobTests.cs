@@ -202,6 +202,8 @@ public class JobTests : GameTest
         Assert.Contains("UISettings shows: panel, musicOff, soundOff, vibrateOff", screen);
         Assert.DoesNotContain("music--bgm", screen);
         Assert.DoesNotContain("vibrate()", screen);
+        Assert.DoesNotContain("fruit_roll", screen);
+        Assert.Contains("fruit_roll (loop)", Do("press UISettings.OnBtnSoundClick", "show"));
     }
 
     [Fact]
@@ -351,7 +353,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J20_WalkThroughGoesFromLevelOneToLevelTwo()
+    public void J20_WalkThroughGoesLevelByLevelAndFreezesAfterTheLast()
     {
         Boot(2);
         Do("wait 1", "drag 100 0", "wait 7", "press UIWin.NextLevel", "wait 3");
@@ -359,6 +361,9 @@ public class JobTests : GameTest
         Assert.Contains("screens: UIMain\n", screen);
         Assert.Contains("on Level_02)", screen);
         Assert.Equal(PlayerState.Move, Game.player.state);
+        Do("drag 100 0", "wait 7", "press UIWin.NextLevel", "wait 3", "drag 100 0", "wait 7", "press UIWin.NextLevel", "wait 5");
+        Assert.Contains("screens: UIMain\n", Show());
+        Assert.Equal(0, Time.timeScale);
     }
 
     [Fact]

@@ -252,6 +252,7 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
+        public bool mute { get; set; }
         // Plays in real time: a non-looping clip ends after clip.length / |pitch| seconds.
         public bool isPlaying
         {
