@@ -26,9 +26,16 @@ public class EffectStars : MonoBehaviour
   {
     if (mPS.isPlaying)
     {
+      if (mTime == 0)
+      {
+        // The first frame after Play captures the burst's particles and where they start from.
+        mL = mPS.GetParticles(mParr);
+        for (mI = 0; mI < mL; mI++)
+        {
+          mPoses[mI] = mParr[mI].position;
+        }
+      }
       mTime += Time.deltaTime;
-      // mTime is never reset and mL is never filled from the system here, so no particles are
-      // moved by SetParticles.
       mT = mTime / lifeTime;
       if (mT > 1)
       {
@@ -66,6 +73,7 @@ public class EffectStars : MonoBehaviour
     if (mPS.isStopped)
     {
       mDesPos = desPos;
+      mTime = 0;
       mPS.Play(true);
     }
   }

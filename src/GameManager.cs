@@ -449,8 +449,12 @@ public class GameManager : SceneSingleton<GameManager>
     void Rotate(Vector2 delta)
     {
         mL = delta.magnitude;
-        // The axis is normalised by hand. A zero delta gives infinity here and a NaN axis, so
-        // callers should not pass a zero vector.
+        // A zero delta (the tilt already at its limit, or a level stage) has no axis: nothing turns.
+        if (mL == 0)
+        {
+            return;
+        }
+        // The axis is normalised by hand.
         mD = 1 / mL;
         // The stage turns around the player, so the ball keeps its place while the surface tilts
         // under it. The angle in degrees equals the length of the delta.
@@ -637,8 +641,13 @@ public class GameManager : SceneSingleton<GameManager>
     /// </summary>
     public void RestartLevel()
     {
+        // A trial that ran out changes the stored fruit; the character follows it.
+        int fruit = mPrefs.fruit;
         mPrefs.UpdateLimitFruit();
-        ChangeCharacter(mPrefs.fruit);
+        if (mPrefs.fruit != fruit)
+        {
+            InitCharacter();
+        }
         mPassCount = 0;
         passInterval = false;
         // Every fifth restart without a pass marks deadInterval, then the counter goes back to 0.

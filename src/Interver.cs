@@ -54,6 +54,7 @@ public class Interver : MonoBehaviour
         // Only the cannon that took in the player animates when PlayInterval is broadcast.
         if(mActive)
         {
+            mActive = false;
             mAnim.Play("Play");
             Invoke("PlayParticle", 0.45f);
         }

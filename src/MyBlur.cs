@@ -39,4 +39,13 @@ public class MyBlur : MyImageEffectBase
       Graphics.Blit(src, dest);
     }
   }
+
+  void OnDisable()
+  {
+    if (mBlurMaterial != null)
+    {
+      // The getter makes a new material on the next use.
+      DestroyImmediate(mBlurMaterial);
+    }
+  }
 }

@@ -977,6 +977,7 @@ public class Platform : MonoBehaviour
         // Encode texture into PNG
 
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
 
         string directory = Application.persistentDataPath;
 

@@ -41,7 +41,7 @@ public class RotateStage : BaseMonoBehaviour
             else
             {
                 mTrans.Rotate(Vector3.up, speed * Time.fixedDeltaTime, Space.World);
-                mAngle += speed * Time.fixedDeltaTime;
+                mAngle += speed.Abs() * Time.fixedDeltaTime;
                 // After each quarter turn it pauses for stayTime. The overshoot is carried into
                 // the next quarter, so the stops do not drift.
                 if (mAngle > 90)

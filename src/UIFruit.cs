@@ -45,6 +45,8 @@ public class UIFruit : MonoBehaviour
     /// </summary>
     public void Init(int i)
     {
+        // A refresh replaces a running countdown rather than adding a second one.
+        CancelInvoke();
         bool isLimit = SceneSingleton<PrefsManager>.Instance.curLimitFruit.Contains(i);
         bool isLimit2 = false;
         int j = -1;

@@ -39,8 +39,10 @@ public class UISkin : BaseMonoBehaviour
     {
         if (GameManager.Instance != null)
         {
+            int fruit = PrefsManager.Instance.fruit;
             PrefsManager.Instance.UpdateLimitFruit();
-            GameManager.Instance.ChangeCharacter(PrefsManager.Instance.fruit);
+            if (PrefsManager.Instance.fruit != fruit)
+                GameManager.Instance.InitCharacter();
         }
 
         Platform.HideAdsBanner();

@@ -265,11 +265,18 @@ public class JobTests : GameTest
         var slot = "Fruit_" + (fruit % 15 + 1);
         var label = UI.uiSkin.fruits[fruit % 15].time;
         Assert.Matches(@"^23:59:5\d$", label.text);
-        string first = label.text;
-        Do("wait 3");
-        Assert.True(string.CompareOrdinal(label.text, first) < 0, label.text);
+        UI.uiSkin.fruits[fruit % 15].Init(fruit % 15); // a refresh while the countdown runs
+        System.Func<int> seconds = () => label.text.Split(':').Select(int.Parse).Aggregate((a, b) => a * 60 + b);
+        int first = seconds();
+        Do("wait 3.5");
+        Assert.Equal(first - 3, seconds());
         Do("click " + slot);
         Assert.Equal(fruit, Prefs.fruit);
+        Do("press UISkin.Back", "wait 1");
+        Prefs.limitFruitTime[0] -= 86400; // the day runs out during play
+        Do("drag -100 0", "wait 4", "press UILose.Continue", "wait 2");
+        Assert.Equal(1, Prefs.fruit);
+        Assert.Equal(Data.FruitList[1].trailColor, Game.trail.GetComponent<TrailRenderer>().material.color);
         PlayerPrefs.SetInt("LimitFruitTime_" + fruit, (int)Tools.GetNowSecond() - 86401);
         PlayerPrefs.Save();
         Host.Reset();
