@@ -5,7 +5,7 @@ public class Barrel : BaseMonoBehaviour
     private Animator mAnim;
 
     private Vector3 mGravity;
-    private Vector3 mVec;
+    private Vector3 mLocalGravity;
     private bool mFlag;
 
     private void Start()
@@ -27,8 +27,8 @@ public class Barrel : BaseMonoBehaviour
         // Checked only after the player has entered the trigger. Clearing mFlag on the fall makes
         // it fire once until RestartLevel.
         if(mFlag){
-            mVec = mTrans.InverseTransformDirection(mGravity);
-            if(mVec.x < -10){
+            mLocalGravity = mTrans.InverseTransformDirection(mGravity);
+            if(mLocalGravity.x < -10){
                 mAnim.Play("Down");
                 mFlag = false;
                 MsgCenter.SendMsg("BarrelDown");

@@ -170,16 +170,16 @@ public class DemoManager : SceneSingleton<DemoManager>
 		{
 			// 10 or less logs "10-", 55 or more logs "55+", and anything else logs the number,
 			// e.g. "23".
-			string strd = string.Empty;
+			string juiceText = string.Empty;
 			if (mJuice <= 10)
-				strd = "10-";
+				juiceText = "10-";
 			else if (mJuice >= 55)
-				strd = "55+";
+				juiceText = "55+";
 			else
-				strd += mJuice;
+				juiceText += mJuice;
 
 			if (SceneSingleton<PrefsManager>.Instance.currentLevel <= 100)
-				Flurry.LogEvent("bonus", "bonus_" + SceneSingleton<PrefsManager>.Instance.currentLevel, strd);
+				Flurry.LogEvent("bonus", "bonus_" + SceneSingleton<PrefsManager>.Instance.currentLevel, juiceText);
 
 			// Each juice is worth 5, so 12 juice pays 60.
 			SceneSingleton<PrefsManager>.Instance.AddJuiceNew(mJuice * 5);

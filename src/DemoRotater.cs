@@ -15,7 +15,7 @@ public class DemoRotater : MonoBehaviour
 		mBody = rigidbody;
 		mTrans = transform;
 		// Converts degrees to radians, so 180 gives about 3.14 rad/s.
-		mSpeed = speed * 0.017453292f;
+		mSpeed = speed * Mathf.Deg2Rad;
 	}
 
 	void FixedUpdate()

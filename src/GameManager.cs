@@ -849,8 +849,8 @@ public class GameManager : SceneSingleton<GameManager>
         mIsADEnabled = mPrefs.rateShowed;
     }
 
-    string mTempName;
-    string mTempAudio;
+    string mHitName;
+    string mSurfaceAudio;
     string mCurAudioRollFruit = "fruit_roll";
     string mCurAudioRoll = null;
     bool mIsStop = true;
@@ -859,33 +859,33 @@ public class GameManager : SceneSingleton<GameManager>
         if(IsOnStage() && mHit.transform != null)
         {
             mIsStop = false;
-            mTempName = mHit.transform.name;
-            if(mTempName.Contains("guanDao"))
+            mHitName = mHit.transform.name;
+            if(mHitName.Contains("guanDao"))
             {
-                mTempAudio = "hit_tube";
+                mSurfaceAudio = "hit_tube";
             }
-            else if(mTempName.Contains("paoSiBan"))
+            else if(mHitName.Contains("paoSiBan"))
             {
-                mTempAudio = "shredding_plate";
+                mSurfaceAudio = "shredding_plate";
             }
-            else if (mTempName.Contains("canChe"))
+            else if (mHitName.Contains("canChe"))
             {
-                mTempAudio = "dinning_cart";
+                mSurfaceAudio = "dinning_cart";
             }
             else
             {
-                mTempAudio = mCurAudioRollFruit;
+                mSurfaceAudio = mCurAudioRollFruit;
             }
 
             // The looping sound is only restarted when the surface changes. The volume still
             // follows speed every step: speed 20 or more gives full volume.
-            if(!mTempAudio.Equals(mCurAudioRoll))
+            if(!mSurfaceAudio.Equals(mCurAudioRoll))
             {
                 mAudio.StopSound(mCurAudioRoll);
-                mAudio.PlaySound(mTempAudio, true);
-                mCurAudioRoll = mTempAudio;
+                mAudio.PlaySound(mSurfaceAudio, true);
+                mCurAudioRoll = mSurfaceAudio;
             }
-            mAudio.SetSoundVolume(mTempAudio, (player.rigidbody.velocity.magnitude * 0.05f).Clamp01());
+            mAudio.SetSoundVolume(mSurfaceAudio, (player.rigidbody.velocity.magnitude * 0.05f).Clamp01());
         }
         else
         {

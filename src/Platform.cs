@@ -400,9 +400,7 @@ public class Platform : MonoBehaviour
 
         {
 
-            Boolean isready = currentActivity.Call<Boolean>("internalHasAdsReady");
-
-            return isready;
+            return currentActivity.Call<Boolean>("internalHasAdsReady");
 
         }
 
@@ -442,9 +440,7 @@ public class Platform : MonoBehaviour
 
         {
 
-            Boolean isready = currentActivity.Call<Boolean>("internalIsVideoAdsReady");
-
-            return isready;
+            return currentActivity.Call<Boolean>("internalIsVideoAdsReady");
 
         }
 
@@ -587,9 +583,7 @@ public class Platform : MonoBehaviour
 
         {
 
-            long time = currentActivity.Call<long>("internalGetServerTime");
-
-            return time;
+            return currentActivity.Call<long>("internalGetServerTime");
 
         }
 
@@ -652,9 +646,7 @@ public class Platform : MonoBehaviour
 
         {
 
-            Boolean isnetok = currentActivity.Call<Boolean>("CheckNetworkAccess");
-
-            return isnetok;
+            return currentActivity.Call<Boolean>("CheckNetworkAccess");
 
         }
 
@@ -748,15 +740,15 @@ public class Platform : MonoBehaviour
 
 
 
-        long _DBonusTime = 0;
+        long lastBonusTime = 0;
 
         // An unparsable stored time falls back to now, which makes the interval 0 and withholds
         // the bonus for today.
-        if (!Int64.TryParse(bonusTime, out _DBonusTime))
+        if (!Int64.TryParse(bonusTime, out lastBonusTime))
 
         {
 
-            _DBonusTime = CurrentTime;
+            lastBonusTime = CurrentTime;
 
         }
 
@@ -765,7 +757,7 @@ public class Platform : MonoBehaviour
         // Whole-day difference of epoch seconds, so days roll over at a fixed midnight of the
         // server clock rather than 24 hours after the last claim. Example: last claim at 86399 and
         // now 86401 gives 1 - 0 = 1, a new day after two seconds.
-        long interval = CurrentTime / XDAY - _DBonusTime / XDAY;
+        long interval = CurrentTime / XDAY - lastBonusTime / XDAY;
 
         // -1 means no bonus has ever been claimed, so the first claim is offered as count 0
         // whatever the stored time says.
@@ -815,13 +807,13 @@ public class Platform : MonoBehaviour
 
 
 
-        long _DBonusTime = 0;
+        long lastBonusTime = 0;
 
-        if (!Int64.TryParse(bonusTime, out _DBonusTime))
+        if (!Int64.TryParse(bonusTime, out lastBonusTime))
 
         {
 
-            _DBonusTime = CurrentTime;
+            lastBonusTime = CurrentTime;
 
         }
 
@@ -829,7 +821,7 @@ public class Platform : MonoBehaviour
 
         // Must match the day arithmetic in GetBonusCount, or the offer and the claim would
         // disagree about whether a day has passed.
-        long interval = CurrentTime/XDAY - _DBonusTime/XDAY;
+        long interval = CurrentTime/XDAY - lastBonusTime/XDAY;
 
         if (bonusCount == -1)
 

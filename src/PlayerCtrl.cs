@@ -400,7 +400,7 @@ public class PlayerCtrl : BaseMonoBehaviour
 	public void AddCurJuice(float juice) {
 		// Raises an empty tank to the floor first, so the added juice is actually usable.
 		if(!canPaint) {
-			mCurJuice = (int)mRemainJuice;
+			mCurJuice = mRemainJuice;
 		}
 		mCurJuice += juice;
 	}

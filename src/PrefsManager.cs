@@ -236,14 +236,13 @@ public class PrefsManager : SceneSingleton<PrefsManager>
     /// </summary>
     void Start()
     {
-        // Local name shadows the day field. It holds days since the epoch, compared with
-        // lastLogin, which is stored in the same unit.
-        long day = Tools.GetNowSecond() / 86400L;
+        // Days since the epoch, compared with lastLogin, which is stored in the same unit.
+        long today = Tools.GetNowSecond() / 86400L;
         sevenDayUnlock = -1;
         dayFree = -1;
         // Only a login on exactly the next day extends the streak. A gap of two or more days
         // resets it to 1, and a second login on the same day changes nothing.
-        if (lastLogin != 0 && day == lastLogin + 1)
+        if (lastLogin != 0 && today == lastLogin + 1)
         {
             this.day++;
             PlayerPrefs.SetInt("Day", this.day);
@@ -286,15 +285,15 @@ public class PrefsManager : SceneSingleton<PrefsManager>
                     AddFreeContinue(1);
             }
         }
-        else if (day != lastLogin)
+        else if (today != lastLogin)
         {
             this.day = 1;
             PlayerPrefs.SetInt("Day", this.day);
         }
         // Guards against the clock moving backwards. lastLogin only ever increases.
-        if (day > lastLogin)
+        if (today > lastLogin)
         {
-            lastLogin = (int)day;
+            lastLogin = (int)today;
             PlayerPrefs.SetInt("LastLogin", lastLogin);
         }
     }
@@ -636,17 +635,17 @@ public class PrefsManager : SceneSingleton<PrefsManager>
         mPreMixedColor = new Color(0, 0, 0);
 
         float totalrev = 1 / total;
-        float[] key = new float[juices.Length];
+        float[] weights = new float[juices.Length];
         for (int i = 0; i < juices.Length; i++)
         {
             // Each share is divided by the fruit colour's grayscale, so darker colours get more
             // weight. Assumes no fruit colour has zero grayscale.
-            key[i] = juices[i] / Data.FruitList[i].uiColor.grayscale * totalrev;
+            weights[i] = juices[i] / Data.FruitList[i].uiColor.grayscale * totalrev;
         }
-        totalrev = 1 / key.Sum();
+        totalrev = 1 / weights.Sum();
         for (int i = 0; i < juices.Length; i++)
         {
-            mPreMixedColor += key[i] * Data.FruitList[i].uiColor * totalrev;
+            mPreMixedColor += weights[i] * Data.FruitList[i].uiColor * totalrev;
         }
         // Scales so the brightest channel becomes 1. Example: (0.2, 0.4, 0.1) becomes (0.5, 1,
         // 0.25).

@@ -208,13 +208,13 @@ public class Stage : BaseMonoBehaviour
       {
         // Moves the finished step back to its own parking spot, e.g. step 1 goes to 1024 on each
         // axis.
-        mLevels[mCurStep - 1].transform.SetPos(mTempPos * mCurStep);
+        mLevels[mCurStep - 1].transform.SetPos(mParkOffset * mCurStep);
       }
-      Test3();
+      ShowThirdStepHint();
     }
   }
 
-  private void Test0()
+  private void ShowFirstStepHint()
   {
     if (mCurLevelSet.id == 35 || mCurLevelSet.id == 41)
     {
@@ -226,7 +226,7 @@ public class Stage : BaseMonoBehaviour
     }
   }
 
-  private void Test3()
+  private void ShowThirdStepHint()
   {
     if (mCurStep == 2)
     {
@@ -254,7 +254,7 @@ public class Stage : BaseMonoBehaviour
     else
     {
       // The current step is parked again before the step index resets to 0.
-      mLevels[mCurStep].transform.SetPos(mCurStep * mTempPos).SetParent(null);
+      mLevels[mCurStep].transform.SetPos(mCurStep * mParkOffset).SetParent(null);
       mCurStep = 0;
       UpdateShadow();
 
@@ -275,13 +275,13 @@ public class Stage : BaseMonoBehaviour
         mCurLevelCtrl.Init(mCurLevelSet.levelCount == 1);
       }
 
-      Test0();
+      ShowFirstStepHint();
     }
   }
 
   public void JudgeHint()
   {
-    Test3();
+    ShowThirdStepHint();
     if (mCurStep == 0)
     {
       if (mCurLevelSet.id == 35 || mCurLevelSet.id == 41)
@@ -307,16 +307,16 @@ public class Stage : BaseMonoBehaviour
     {
       mCurLevel = 1;
     }
-    GameObject tempLevel = Resources.Load<GameObject>("Game/Level/Level_" + mCurLevel.ToD2());
+    GameObject prefab = Resources.Load<GameObject>("Game/Level/Level_" + mCurLevel.ToD2());
 
-    if (tempLevel == null)
+    if (prefab == null)
     {
       // Recurses until a prefab exists; an empty range never stops.
       return LoadNextLevel();
     }
     else
     {
-      return tempLevel;
+      return prefab;
     }
   }
 
@@ -355,7 +355,7 @@ public class Stage : BaseMonoBehaviour
   /// Parking offset: step i waits at i times this vector so the inactive steps stay apart from the
   /// one being played.
   /// </summary>
-  private Vector3 mTempPos = 1024 * Vector3.one;
+  private Vector3 mParkOffset = 1024 * Vector3.one;
 
   private void NextLevels()
   {
@@ -373,7 +373,7 @@ public class Stage : BaseMonoBehaviour
       mLevels[i] = Tools.InstantiateRes("Game/Level/Level_" + mCurLevelSet.levels[i].ToD2());
       if (i > 0)
       {
-        mLevels[i].transform.SetPos(mTempPos * i);
+        mLevels[i].transform.SetPos(mParkOffset * i);
       }
     }
 
@@ -398,8 +398,7 @@ public class Stage : BaseMonoBehaviour
     {
       // award is 1-based. If that step declines the award, the first other step that accepts it
       // takes it.
-      var res = mLevels[mCurLevelSet.award - 1].GetComponent<LevelCtrl>().InitAward();
-      if (!res)
+      if (!mLevels[mCurLevelSet.award - 1].GetComponent<LevelCtrl>().InitAward())
       {
         for (int i = 0; i < max; i++)
         {
@@ -413,15 +412,15 @@ public class Stage : BaseMonoBehaviour
         }
       }
     }
-    Test0();
+    ShowFirstStepHint();
   }
 
   private void UpdateShadow()
   {
     // Only the last two digits of the id pick the shadow cast setting, so 118 matches the same way
     // as 18.
-    var temp = curLevelID % 100;
-    SceneSingleton<GameManager>.Instance.player.SetCastDst(temp == 2 || temp == 18 || temp == 27 || temp == 46 || temp == 62 || temp == 64 || temp == 67);
+    var id = curLevelID % 100;
+    SceneSingleton<GameManager>.Instance.player.SetCastDst(id == 2 || id == 18 || id == 27 || id == 46 || id == 62 || id == 64 || id == 67);
   }
 
   public void ToDemoState()

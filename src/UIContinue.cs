@@ -15,9 +15,9 @@ public class UIContinue : MonoBehaviour {
 
 	PlayerCtrl mPlayer;
 	bool mHasClicked = false;
-	int mC;
-	UITweener mCT;
-	Tweener mT1;
+	int mSecondsLeft;
+	UITweener mCountTween;
+	Tweener mFillTween;
 	float mLastInvokeTime = 0;
 	void OnEnable()
 	{
@@ -34,7 +34,7 @@ public class UIContinue : MonoBehaviour {
 		// directly.
 		if (GameManager.Instance.curStep == 0 && mPlayer.canPaint) {
 		} else {
-			bool a = false, b = false;
+			bool isAdReady = false, hasFreeContinue = false;
 			// The ad option is offered only without free continues and only when a video is ready;
 			// the network check only logs.
 			if (free <= 0) {
@@ -53,15 +53,15 @@ public class UIContinue : MonoBehaviour {
 						Flurry.LogEvent ("Level", "level_adready_2", PrefsManager.Instance.currentLevel + 1);
 					}
 					Flurry.LogEvent ("Ad", "ad_video", "adready");
-					a = true;
+					isAdReady = true;
 				}
 			} else {
-				b = true;
+				hasFreeContinue = true;
 			}
-			if (a || b) {
+			if (isAdReady || hasFreeContinue) {
 				show = true;
 				ShowBtnAD ();
-				freeContinue.Active (b);
+				freeContinue.Active (hasFreeContinue);
 				// The counter badge appears only when more than one free continue remains.
 				blackPoint.Active (free > 1);
 				if (free > 1) {
@@ -92,11 +92,11 @@ public class UIContinue : MonoBehaviour {
 			Flurry.LogEvent ("Ad", "ad_video", "adtap");
 			// With one second or less left, the countdown is pushed back a second so it cannot
 			// expire while the ad opens.
-			if (mC <= 1) {
+			if (mSecondsLeft <= 1) {
 				CancelInvoke ("CountDown");
 			}
 			GameManager.Instance.ShowVideoAD ();
-			if (mC <= 1) {
+			if (mSecondsLeft <= 1) {
 				Invoke ("CountDown", 1);
 			}
 		}
@@ -127,40 +127,40 @@ public class UIContinue : MonoBehaviour {
 	void ShowBtnAD()
 	{
 		mHasClicked = false;
-		if (mCT == null) {
-			mCT = count.GetComponent<UITweener>();
+		if (mCountTween == null) {
+			mCountTween = count.GetComponent<UITweener>();
 		}
-		mCT.ResetToBeginning ();
-		mCT.PlayForward ();
-		mC = 5;
-		count.SetText (mC);
+		mCountTween.ResetToBeginning ();
+		mCountTween.PlayForward ();
+		mSecondsLeft = 5;
+		count.SetText (mSecondsLeft);
 		InvokeRepeating ("CountDown", 1, 1);
 		adFill.SetColor (PrefsManager.Instance.curFruit.uiColor);
 		adFill.fillAmount = 1;
 		// The fill drains over the same 5 seconds as the countdown.
-		mT1 = DOTween.To (() => adFill.fillAmount, x => adFill.fillAmount = x, 0, 5).SetEase (Ease.Linear);
+		mFillTween = DOTween.To (() => adFill.fillAmount, x => adFill.fillAmount = x, 0, 5).SetEase (Ease.Linear);
 	}
 
 	void OnDisable()
 	{
 		CancelInvoke ("CountDown");
-		if (mT1 != null) {
-			mT1.Kill(false);
+		if (mFillTween != null) {
+			mFillTween.Kill(false);
 		}
 	}
 
 	void CountDown()
 	{
 		mLastInvokeTime = Time.time;
-		count.SetText (--mC);
+		count.SetText (--mSecondsLeft);
 		// The "no thanks" option appears at 2 seconds left.
-		if (mC <= 2) {
+		if (mSecondsLeft <= 2) {
 			if (!noThanks.activeInHierarchy) {
 				noThanks.Active (true);
 				noThanks.GetComponent<UILabel> ().DOAlpha (0, 0.6f, 0.4f);
 			}
 		}
-		if (mC <= 0) {
+		if (mSecondsLeft <= 0) {
 			ShowRetry();
 		}
 	}

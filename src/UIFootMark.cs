@@ -46,7 +46,7 @@ public class UIFootMark : BaseMonoBehaviour {
 		if (PrefsManager.Instance.currentMile < Data.JuiceList.Count) {
 			int amount = Data.JuiceList [PrefsManager.Instance.currentMile].amount;
 			nextMile.SetText ("Next milestone:  " + amount + "ml");
-			progress.value = (float)PrefsManager.Instance.totalJuice / (float)amount;
+			progress.value = (float)PrefsManager.Instance.totalJuice / amount;
 			int index = PrefsManager.Instance.currentMile;
 			// Maps milestones to fruits: 0 stays 0, 1 to 4 add 1, above 4 add 4, e.g. milestone 5
 			// shows fruit 9.

@@ -141,12 +141,12 @@ public class UIFruit : MonoBehaviour
 
             if (i < 6)
             {
-                bool x1 = SceneSingleton<PrefsManager>.Instance.fruitUnlock[i];
-                bool x2 = SceneSingleton<PrefsManager>.Instance.fruitUnlock[i+15];
+                bool isUnlock = SceneSingleton<PrefsManager>.Instance.fruitUnlock[i];
+                bool isUnlock2 = SceneSingleton<PrefsManager>.Instance.fruitUnlock[i+15];
 
                 // Show the partner fruit when only it is unlocked, or when it is the equipped
                 // fruit.
-                if ((!x1 && x2) || SceneSingleton<PrefsManager>.Instance.fruit == i+15)
+                if ((!isUnlock && isUnlock2) || SceneSingleton<PrefsManager>.Instance.fruit == i+15)
                 {
                     mFruitID = i+15;
                     icon.ChangeSprite(Data.FruitList[mFruitID].uiName);
@@ -159,13 +159,13 @@ public class UIFruit : MonoBehaviour
 
                 // The slot is usable if either fruit of the pair is unlocked. Locked slots are
                 // dimmed to 30% grey and show the lock.
-                mFlag = x1 || x2;
+                mFlag = isUnlock || isUnlock2;
 
                 loc.Active(!mFlag);
                 bg.SetColor(mFlag ? Color.white : new Color(0.3f, 0.3f, 0.3f));
                 icon.SetColor(mFlag ? Color.white : new Color(0.3f, 0.3f, 0.3f));
                 choose.Active(false);
-                swap.Active(x1 && x2);
+                swap.Active(isUnlock && isUnlock2);
             }
             else
             {

@@ -11,7 +11,7 @@ public class UIGuide : MonoBehaviour
     public UITweener hand;
     public UITweener point;
 
-    private Tweener mTweener1, mTweener2;
+    private Tweener mPressTweener, mDragTweener;
 
     void OnEnable()
     {
@@ -29,8 +29,8 @@ public class UIGuide : MonoBehaviour
 
         // Both tweens must be killed, otherwise they keep moving the hand transform after the
         // guide is hidden.
-        mTweener1.Kill();
-        mTweener2.Kill();
+        mPressTweener.Kill();
+        mDragTweener.Kill();
     }
 
     void Play()
@@ -40,7 +40,7 @@ public class UIGuide : MonoBehaviour
 
         point.gameObject.Active(false);
 
-        mTweener1 = hand.transform.DOLocalMoveNew(new Vector3(-124f, -126f, 0f), new Vector3(-135f, -96f, 0f), 0.2f).OnComplete
+        mPressTweener = hand.transform.DOLocalMoveNew(new Vector3(-124f, -126f, 0f), new Vector3(-135f, -96f, 0f), 0.2f).OnComplete
         (
             delegate() {
 
@@ -57,7 +57,7 @@ public class UIGuide : MonoBehaviour
 
         // Starts after the 0.2s press move plus a 0.1s pause, then drags right over 1s. The total
         // of 1.3s fits inside the 2s loop.
-        mTweener2 = hand.transform.DOLocalMove(new Vector3(170f, -96f, 0f), 1f, false).SetEase(Ease.Linear).SetDelay(0.3f);
+        mDragTweener = hand.transform.DOLocalMove(new Vector3(170f, -96f, 0f), 1f, false).SetEase(Ease.Linear).SetDelay(0.3f);
 
         // Re-schedules itself. The loop ends only through CancelInvoke in OnDisable.
         Invoke("Play", 2f);

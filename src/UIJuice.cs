@@ -16,10 +16,10 @@ public class UIJuice : MonoBehaviour
         icon.SetSprite(Data.FruitList[id].uiName);
         fill.SetColor(Data.FruitList[id].uiColor);
 
-        int j = SceneSingleton<PrefsManager>.Instance.juices[id];
-        juice.SetText(j + " ml");
+        int amount = SceneSingleton<PrefsManager>.Instance.juices[id];
+        juice.SetText(amount + " ml");
         // Values above 7000 give a fill amount greater than 1.
-        fill.fillAmount = (float)j / 7000f;
+        fill.fillAmount = amount / PrefsManager.MAX_JUICE;
     }
 
     public void Init(PrefsManager.SortJuice sj)
@@ -27,7 +27,7 @@ public class UIJuice : MonoBehaviour
         icon.SetSprite(Data.FruitList[sj.id].uiName);
         fill.SetColor(Data.FruitList[sj.id].uiColor);
         juice.SetText(sj.juice + " ml");
-        fill.fillAmount = (float)sj.juice / 7000f;
+        fill.fillAmount = sj.juice / PrefsManager.MAX_JUICE;
     }
 
     /// <summary>
@@ -46,19 +46,19 @@ public class UIJuice : MonoBehaviour
     /// </summary>
     public void DONumber(float delay = 0)
     {
-        int k = SceneSingleton<PrefsManager>.Instance.curJuice;
-        int j = k - SceneSingleton<GameManager>.Instance.player.remainJuice;
-        juice.SetText(j + " ml");
+        int curJuice = SceneSingleton<PrefsManager>.Instance.curJuice;
+        int shownJuice = curJuice - SceneSingleton<GameManager>.Instance.player.remainJuice;
+        juice.SetText(shownJuice + " ml");
 
-        DOTween.To(() => j, x => j = x, k, 0.4f).SetEase(Ease.Linear).SetDelay(delay).OnUpdate
+        DOTween.To(() => shownJuice, x => shownJuice = x, curJuice, 0.4f).SetEase(Ease.Linear).SetDelay(delay).OnUpdate
         (
             delegate() {
 
-                juice.SetText(j + " ml");
+                juice.SetText(shownJuice + " ml");
             }
         );
 
         // Adds this level's leftover juice to the current fill, using the same 7000 ml scale.
-        DOTween.To(() => fill.fillAmount, x => fill.fillAmount = x, fill.fillAmount + (float)SceneSingleton<GameManager>.Instance.player.remainJuice / 7000f, 0.4f).SetEase(Ease.Linear).SetDelay(delay);
+        DOTween.To(() => fill.fillAmount, x => fill.fillAmount = x, fill.fillAmount + SceneSingleton<GameManager>.Instance.player.remainJuice / PrefsManager.MAX_JUICE, 0.4f).SetEase(Ease.Linear).SetDelay(delay);
     }
 }

@@ -36,8 +36,7 @@ public class UILose : MonoBehaviour
         float delay = 0.2f;
         btnContinue.gameObject.Active(false);
         uiLevel.InitLose();
-        Color c = SceneSingleton<PrefsManager>.Instance.curFruit.uiColor;
-        fill.SetColor(c);
+        fill.SetColor(SceneSingleton<PrefsManager>.Instance.curFruit.uiColor);
 
         fill.fillAmount = mPlayer.fillJuice;
         juice.SetText(mPlayer.remainJuice+"ml").SetColor(mPlayer.canPaint ? Color.white : Color.red);
@@ -65,11 +64,11 @@ public class UILose : MonoBehaviour
             {
                 deadUnlock.Active();
 
-                float x = SceneSingleton<PrefsManager>.Instance.deadUnlockFill;
+                float newFill = SceneSingleton<PrefsManager>.Instance.deadUnlockFill;
                 // Animates from the previous fill to the new fill so the player sees this
                 // failure's progress.
                 unlockFill.fillAmount = SceneSingleton<PrefsManager>.Instance.preUnlockFill;
-                DOTween.To(() => unlockFill.fillAmount, x1 => unlockFill.fillAmount = x1, x, 0.4f).SetEase(Ease.Linear);
+                DOTween.To(() => unlockFill.fillAmount, x => unlockFill.fillAmount = x, newFill, 0.4f).SetEase(Ease.Linear);
 
                 delay = 0.6f;
             }

@@ -19,7 +19,7 @@ public class UIMain : BaseMonoBehaviour
     private GameManager mGame;
     private bool mIsBtnShow = true;
     private int mLastRemain = 100;
-    private bool mLastColor = true;
+    private bool mLastCanPaint = true;
     private bool mIsShowCartHint;
     private bool mIsShowGlassHint;
     private bool mIsFrozen;
@@ -218,10 +218,10 @@ public class UIMain : BaseMonoBehaviour
             juice.SetText(mLastRemain + "ml");
         }
 
-        if (mGame.player.canPaint != mLastColor)
+        if (mGame.player.canPaint != mLastCanPaint)
         {
-            mLastColor = mGame.player.canPaint;
-            juice.SetColor(mLastColor ? Color.white : Color.red);
+            mLastCanPaint = mGame.player.canPaint;
+            juice.SetColor(mLastCanPaint ? Color.white : Color.red);
         }
     }
 
@@ -432,13 +432,13 @@ public class UIMain : BaseMonoBehaviour
         btnRevert.transform.DOLocalMoveY(-544f, 0.5f);
     }
 
-    public void UpdateJuice(int lastRemain)
+    public void UpdateJuice(int addedJuice)
     {
         DOTween.To(() => { return fill.fillAmount; }, x => { fill.fillAmount = x; }, 1, 0.4f).SetEase(Ease.Linear);
         juice.SetColor(Color.white);
         // The label counts up from the old total to the current total; for example, with 300ml now
-        // and lastRemain 50, it runs 250 to 300 over 0.4s.
-        int curRemain = mGame.player.remainJuice - lastRemain;
+        // and addedJuice 50, it runs 250 to 300 over 0.4s.
+        int curRemain = mGame.player.remainJuice - addedJuice;
         DOTween.To(() => { return curRemain; }, x => { curRemain = x; }, mGame.player.remainJuice, 0.4f).SetEase(Ease.Linear).OnUpdate(() => { juice.SetText(curRemain + "ml"); });
     }
 
@@ -467,8 +467,7 @@ public class UIMain : BaseMonoBehaviour
         if (flag)
         {
             Flurry.LogEvent("Ad", "ad_skip", "ad");
-            bool ready = Platform.IsVideoAdsReady();
-            if (ready)
+            if (Platform.IsVideoAdsReady())
             {
                 Flurry.LogEvent("Ad", "ad_skip", "adready");
                 ShowBtnSkip();
