@@ -7,7 +7,7 @@ using Xunit;
 public class JobTests : GameTest
 {
     [Fact]
-    public void J1_StartLoadsProgressAndDropsTheBall()
+    public void StartLoadsProgressAndDropsTheBall()
     {
         PlayerPrefs.SetInt("CurrentLevel", 2);
         Tools.SetArr("Juice", new[] { 0, 150 });
@@ -23,7 +23,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J2_DragTiltsTheStageRollsTheBallAndRevertLevelsIt()
+    public void DragTiltsTheStageRollsTheBallAndRevertLevelsIt()
     {
         Boot();
         Do("wait 1");
@@ -45,7 +45,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J3_CannonLightsTheStepAndFliesTheBallToTheNextStep()
+    public void CannonLightsTheStepAndFliesTheBallToTheNextStep()
     {
         PlayerPrefs.SetInt("CurrentLevel", 3);
         Boot();
@@ -60,7 +60,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J4_JuicerBanksTheJuiceShowsTheWinScreenAndNextLevelMovesOn()
+    public void JuicerBanksTheJuiceShowsTheWinScreenAndNextLevelMovesOn()
     {
         Tools.SetArr("Juice", new[] { 0, 250 });
         Boot();
@@ -81,7 +81,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J5_FifthLevelEndsInABonusRoundThatAddsItsJuice()
+    public void FifthLevelEndsInABonusRoundThatAddsItsJuice()
     {
         PlayerPrefs.SetInt("CurrentLevel", 4);
         Boot();
@@ -105,7 +105,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J6_DeathOpensTheLoseScreenOrTheContinueOfferAndContinuingRestarts()
+    public void DeathOpensTheLoseScreenOrTheContinueOfferAndContinuingRestarts()
     {
         PlayerPrefs.SetInt("CurrentLevel", 5);
         PlayerPrefs.SetInt("DeadCount", 9);
@@ -130,7 +130,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J7_SkipAfterADeathPutsTheBallAtTheCannonButNotOnTheLastStep()
+    public void SkipAfterADeathPutsTheBallAtTheCannonButNotOnTheLastStep()
     {
         PlayerPrefs.SetInt("CurrentLevel", 3);
         Boot();
@@ -152,7 +152,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J8_SkinScreenPicksAndSwapsUnlockedFruitsAndExplainsLockedOnes()
+    public void SkinScreenPicksAndSwapsUnlockedFruitsAndExplainsLockedOnes()
     {
         var unlocked = new bool[21];
         unlocked[1] = unlocked[3] = unlocked[18] = true;
@@ -172,7 +172,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J9_JuiceCollectionListsEachFruitsJuiceSortedAndScrolls()
+    public void JuiceCollectionListsEachFruitsJuiceSortedAndScrolls()
     {
         Tools.SetArr("Juice", new[] { 40, 200, 0, 10, 30, 5 });
         Boot();
@@ -187,7 +187,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_SettingsTogglesSurviveARestart()
+    public void SettingsTogglesSurviveARestart()
     {
         Boot();
         Do("wait 1", "press UIMain.OnBtnSettingsClick", "wait 1");
@@ -207,7 +207,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J11_RatePromptAfterLevelSixCallsThePhone()
+    public void RatePromptAfterLevelSixCallsThePhone()
     {
         PlayerPrefs.SetInt("CurrentLevel", 5);
         Boot();
@@ -221,7 +221,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_BackClosesTheTopScreenThenAsksToExitAndYesQuits()
+    public void BackClosesTheTopScreenThenAsksToExitAndYesQuits()
     {
         Boot();
         Do("wait 1", "press UIMain.OnBtnSettingsClick", "wait 1", "back", "wait 1");
@@ -235,7 +235,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_NextDayStartGrowsTheStreakAndUnlocksFruitSix()
+    public void NextDayStartGrowsTheStreakAndUnlocksFruitSix()
     {
         PlayerPrefs.SetInt("LastLogin", (int)(Today - 1));
         Boot();
@@ -251,7 +251,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_AVideoOnTheWinScreenLendsAFruitForADay()
+    public void AVideoOnTheWinScreenLendsAFruitForADay()
     {
         var unlocked = new bool[21];
         unlocked[1] = unlocked[16] = true; // the offer is random: keep Lime (paired with the equipped Lemon) out of it
@@ -286,7 +286,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J15_SushiKillsAndTheBottleDoublesTheJuice()
+    public void SushiKillsAndTheBottleDoublesTheJuice()
     {
         PlayerPrefs.SetInt("CurrentLevel", 5);
         Boot();
@@ -302,7 +302,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J16_FlippedLevelMirrorsTheCameraAndTheDrag()
+    public void FlippedLevelMirrorsTheCameraAndTheDrag()
     {
         PlayerPrefs.SetInt("CurrentLevel", 10);
         Boot();
@@ -314,7 +314,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J17_AnHourAwayGivesTheStepsTheOtherSkin()
+    public void AnHourAwayGivesTheStepsTheOtherSkin()
     {
         PlayerPrefs.SetInt("CurrentLevel", 10);
         PlayerPrefs.SetInt("LastLoginSecond", 1);
@@ -324,7 +324,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J18_ThePhoneGetsEventsVibrationBannersAndAnInterstitial()
+    public void ThePhoneGetsEventsVibrationBannersAndAnInterstitial()
     {
         Tools.SetBool("RateShowed", true);
         Boot();
@@ -343,7 +343,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J19_SpecialListFliesThroughItsLevelsAndReturnsToARunningGame()
+    public void SpecialListFliesThroughItsLevelsAndReturnsToARunningGame()
     {
         Boot(1);
         Do("wait 1", "drag 100 0", "wait 4", "drag 100 0", "wait 4");
@@ -360,7 +360,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J20_WalkThroughGoesLevelByLevelAndFreezesAfterTheLast()
+    public void WalkThroughGoesLevelByLevelAndFreezesAfterTheLast()
     {
         Boot(2);
         Do("wait 1", "drag 100 0", "wait 7", "press UIWin.NextLevel", "wait 3");
@@ -374,7 +374,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J21_BonusDemoCountsFruitsRolledIntoJuicers()
+    public void BonusDemoCountsFruitsRolledIntoJuicers()
     {
         Boot(3);
         Do("wait 2");
